@@ -86,6 +86,8 @@ namespace Lorvivo.XmlDataEntry
 
             BuildXmlDocument( userDocument, UserDocumentModel );
 
+            // A file being overwritten is copied to the backup folder first.
+            new BackupManager().BackupFile( fileName );
             userDocument.Save( fileName );
             // The document is marked clean only after Save succeeds, so a failed write leaves it
             // Dirty and the path unchanged.

@@ -9,7 +9,6 @@ using System.Xml.Schema;
 using Lorvivo.XmlDataEntry.Actions;
 using Lorvivo.XmlDataEntry.Configuration;
 using Lorvivo.XmlDataEntry.Controls;
-using Lorvivo.XmlDataEntry.DataProvider;
 using Lorvivo.XmlDataEntry.Dialogs;
 using Lorvivo.XmlDataEntry.Framework.Actions;
 using Lorvivo.XmlDataEntry.Framework.Services;

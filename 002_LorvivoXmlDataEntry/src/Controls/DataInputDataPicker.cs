@@ -19,10 +19,10 @@ namespace Lorvivo.XmlDataEntry.Controls
         public DataInputDataPicker(UserDocumentModelItem userModelItem)
         {
             _userModelItem = userModelItem;
-            // The picker's default range is narrower than DateTime's, so widening it lets any
-            // stored date be assigned without an out-of-range exception.
-            MinDate = DateTime.MinValue;
-            MaxDate = DateTime.MaxValue;
+            // The picker refuses DateTime's full range (MaxValue throws), so the range is set to the
+            // widest it accepts, 1753-01-01 to 9998-12-31; a date outside it still throws.
+            MinDate = DateTimePicker.MinimumDateTime;
+            MaxDate = DateTimePicker.MaximumDateTime;
             ShowCheckBox = true;
             // Starts unchecked so a new entry holds no date until the user ticks the box.
             Checked = false;

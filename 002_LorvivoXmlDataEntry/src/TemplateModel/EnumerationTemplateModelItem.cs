@@ -1,0 +1,36 @@
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Xml.Schema;
+
+namespace Lorvivo.XmlDataEntry.TemplateModel
+{
+    /// <summary>
+    /// A field whose type is a code list: one entry per enumeration facet, in schema order.
+    /// </summary>
+    public class EnumerationTemplateModelItem : TemplateModelItemBase
+    {
+        private readonly SchemaTypeInfo _typeInfo;
+        private readonly ReadOnlyCollection<SchemaEnumerationItem> _enumItems;
+
+        public EnumerationTemplateModelItem(ITemplateModelItem parent, ISchemaItemInfo info, bool nullable, SchemaTypeInfo typeInfo)
+            : base(parent, info, nullable)
+        {
+            _typeInfo = typeInfo;
+            _enumItems = typeInfo.GetFacets(typeof(XmlSchemaEnumerationFacet))
+                .Cast<XmlSchemaEnumerationFacet>()
+                .Select(f => new SchemaEnumerationItem(f))
+                .ToList()
+                .AsReadOnly();
+        }
+
+        public ReadOnlyCollection<SchemaEnumerationItem> EnumItems
+        {
+            get { return _enumItems; }
+        }
+
+        protected override object ParseText(string value)
+        {
+            return _typeInfo.ParseValue(value);
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Lorvivo.XmlDataEntry.TemplateModel
+{
+    public enum TemplateModelItemType
+    {
+        Element,
+        Attribute
+    }
+}

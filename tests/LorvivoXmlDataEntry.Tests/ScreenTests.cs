@@ -154,10 +154,10 @@ namespace Lorvivo.XmlDataEntry.Tests
             Assert.Equal(new[] { "Add a new Inspector" }, Links());
             Assert.Empty(Rows());
 
+            // Site's only repeatable child, Phone, is a field: it gets a row, never a link.
             _detail.UserDocumentModelItem = Child(_root, "Site");
             Assert.Empty(Links());
 
-            // A full Phone list leaves no "+" and no link: fields never get links.
             _detail.UserDocumentModelItem = null;
             Assert.Empty(Links());
             Assert.Empty(Rows());

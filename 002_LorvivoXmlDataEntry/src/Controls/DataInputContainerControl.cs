@@ -279,8 +279,9 @@ namespace Lorvivo.XmlDataEntry.Controls
 
             if (_dataInputControl != null)
             {
-                ActiveControl = (Control)_dataInputControl;
-                ((Control)_dataInputControl).Select();
+                // Focus, unlike setting ActiveControl, is not re-entered when Mono raises this
+                // row's Enter again while the inner control takes the focus.
+                ((Control)_dataInputControl).Focus();
             }
             else
             {

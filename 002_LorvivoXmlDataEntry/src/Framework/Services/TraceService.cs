@@ -18,7 +18,8 @@ namespace Lorvivo.XmlDataEntry.Framework.Services
         {
             var folderPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "LORVIVO", "Data Entry");
             Directory.CreateDirectory(folderPath);
-            _listener = new TextWriterTraceListener(Path.Combine(folderPath, "Log.txt"));
+            // Each event reaches the file at once, so the log holds what happened before a crash.
+            _listener = new TextWriterTraceListener(new StreamWriter(Path.Combine(folderPath, "Log.txt"), true) { AutoFlush = true });
         }
 
         public TraceSource this[string name]

@@ -146,7 +146,10 @@ namespace Lorvivo.XmlDataEntry.Tests
             Assert.Contains(status, s => s.StartsWith("Schemas: Last update check"));
             Assert.Equal(new[] { "Site", "Inspectors" }, groups);
             Assert.Equal(new[] { "Log.txt" }, Directory.GetFiles(DataFolder).Select(Path.GetFileName));
-            Assert.Contains("Application Startup @", File.ReadAllText(Path.Combine(DataFolder, "Log.txt")));
+            using (var log = new StreamReader(new FileStream(Path.Combine(DataFolder, "Log.txt"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+            {
+                Assert.Contains("Application Startup @", log.ReadToEnd());
+            }
             Assert.Empty(_errors);
         }
 

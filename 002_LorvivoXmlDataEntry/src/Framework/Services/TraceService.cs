@@ -18,8 +18,10 @@ namespace Lorvivo.XmlDataEntry.Framework.Services
         {
             var folderPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "LORVIVO", "Data Entry");
             Directory.CreateDirectory(folderPath);
-            // Each event reaches the file at once, so the log holds what happened before a crash.
-            _listener = new TextWriterTraceListener(new StreamWriter(Path.Combine(folderPath, "Log.txt"), true) { AutoFlush = true });
+            // Each event reaches the file at once, so the log holds what happened before a crash;
+            // another running copy of the program may write to the same log.
+            var stream = new FileStream(Path.Combine(folderPath, "Log.txt"), FileMode.Append, FileAccess.Write, FileShare.ReadWrite);
+            _listener = new TextWriterTraceListener(new StreamWriter(stream) { AutoFlush = true });
         }
 
         public TraceSource this[string name]

@@ -5,17 +5,9 @@ namespace Lorvivo.XmlDataEntry.TemplateModel
     /// </summary>
     public class DecimalTemplateModelItem : TemplateModelItemBase
     {
-        private readonly SchemaTypeInfo _typeInfo;
-
         public DecimalTemplateModelItem(ITemplateModelItem parent, ISchemaItemInfo info, bool nullable, SchemaTypeInfo typeInfo)
-            : base(parent, info, nullable)
+            : base(parent, info, nullable, typeInfo)
         {
-            _typeInfo = typeInfo;
-        }
-
-        protected override object ParseText(string value)
-        {
-            return _typeInfo.ParseValue(value);
         }
     }
 }

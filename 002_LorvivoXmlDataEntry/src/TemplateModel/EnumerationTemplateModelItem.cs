@@ -9,13 +9,11 @@ namespace Lorvivo.XmlDataEntry.TemplateModel
     /// </summary>
     public class EnumerationTemplateModelItem : TemplateModelItemBase
     {
-        private readonly SchemaTypeInfo _typeInfo;
         private readonly ReadOnlyCollection<SchemaEnumerationItem> _enumItems;
 
         public EnumerationTemplateModelItem(ITemplateModelItem parent, ISchemaItemInfo info, bool nullable, SchemaTypeInfo typeInfo)
-            : base(parent, info, nullable)
+            : base(parent, info, nullable, typeInfo)
         {
-            _typeInfo = typeInfo;
             _enumItems = typeInfo.GetFacets(typeof(XmlSchemaEnumerationFacet))
                 .Cast<XmlSchemaEnumerationFacet>()
                 .Select(f => new SchemaEnumerationItem(f))
@@ -26,11 +24,6 @@ namespace Lorvivo.XmlDataEntry.TemplateModel
         public ReadOnlyCollection<SchemaEnumerationItem> EnumItems
         {
             get { return _enumItems; }
-        }
-
-        protected override object ParseText(string value)
-        {
-            return _typeInfo.ParseValue(value);
         }
     }
 }

@@ -9,13 +9,11 @@ namespace Lorvivo.XmlDataEntry.TemplateModel
     /// </summary>
     public class IntegerTemplateModelItem : TemplateModelItemBase
     {
-        private readonly SchemaTypeInfo _typeInfo;
         private readonly int _maxLength;
 
         public IntegerTemplateModelItem(ITemplateModelItem parent, ISchemaItemInfo info, bool nullable, SchemaTypeInfo typeInfo)
-            : base(parent, info, nullable)
+            : base(parent, info, nullable, typeInfo)
         {
-            _typeInfo = typeInfo;
             var facet = typeInfo.GetFacets(typeof(XmlSchemaTotalDigitsFacet)).FirstOrDefault();
             _maxLength = facet == null ? int.MaxValue : Convert.ToInt32(facet.Value);
         }
@@ -26,11 +24,6 @@ namespace Lorvivo.XmlDataEntry.TemplateModel
         public int MaxLength
         {
             get { return _maxLength; }
-        }
-
-        protected override object ParseText(string value)
-        {
-            return _typeInfo.ParseValue(value);
         }
     }
 }

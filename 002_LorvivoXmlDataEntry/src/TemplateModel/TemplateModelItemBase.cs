@@ -13,6 +13,7 @@ namespace Lorvivo.XmlDataEntry.TemplateModel
         private readonly ITemplateModelItem _parent;
         private readonly ISchemaItemInfo _info;
         private readonly bool _nullable;
+        private readonly SchemaTypeInfo _typeInfo;
         private readonly List<ITemplateModelItem> _items = new List<ITemplateModelItem>();
         private Hint _hint;
         private UniqueConstraint _foreignKeyConstraint;
@@ -22,6 +23,15 @@ namespace Lorvivo.XmlDataEntry.TemplateModel
             _parent = parent;
             _info = info;
             _nullable = nullable;
+        }
+
+        /// <summary>
+        /// A field: its text is parsed by its simple type.
+        /// </summary>
+        protected TemplateModelItemBase(ITemplateModelItem parent, ISchemaItemInfo info, bool nullable, SchemaTypeInfo typeInfo)
+            : this(parent, info, nullable)
+        {
+            _typeInfo = typeInfo;
         }
 
         public ITemplateModelItem Parent
@@ -110,11 +120,11 @@ namespace Lorvivo.XmlDataEntry.TemplateModel
         }
 
         /// <summary>
-        /// Parses non-empty text; a group keeps the text as it is.
+        /// Parses non-empty text by the field's simple type; a group keeps the text as it is.
         /// </summary>
         protected virtual object ParseText(string value)
         {
-            return value;
+            return _typeInfo == null ? value : _typeInfo.ParseValue(value);
         }
     }
 }

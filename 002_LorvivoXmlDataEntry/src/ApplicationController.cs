@@ -146,12 +146,17 @@ namespace Lorvivo.XmlDataEntry
                     DocumentManager.OpenUserDocument(fileName);
                 };
                 // Each Bump is paired with an UnBump here. The catch below only covers starting
-                // the worker; an exception while reading arrives in e.Error of this handler.
+                // the worker; an exception while reading arrives in e.Error of this handler and is
+                // reported there.
                 wrkr.RunWorkerCompleted += (sender, e) =>
                 {
                     if (_statusNotifyService != null)
                     {
                         _statusNotifyService.UnBump(this);
+                    }
+                    if (e.Error != null && _errorNotifyService != null)
+                    {
+                        _errorNotifyService.NotifyError(e.Error);
                     }
                 };
                 wrkr.RunWorkerAsync();

@@ -217,8 +217,9 @@ namespace Lorvivo.XmlDataEntry
         private void Purge( string filename, string extension )
         {
             // The extension includes its dot, so the leading backslash escapes it. The 36
-            // characters match a GUID in its default dashed form.
-            var regex = new Regex( Regex.Escape( filename ) + @"-[0-9a-f\-]{36,36}\" + extension + @"\.bak$" );
+            // characters match a GUID in its default dashed form. The name is matched whole, so
+            // "ba.xml" backups are not taken for "a.xml" ones.
+            var regex = new Regex( "^" + Regex.Escape( filename ) + @"-[0-9a-f\-]{36,36}\" + extension + @"\.bak$" );
 
             var filebuckets = new Dictionary< Bucket, List< FileInfo > >();
 
@@ -226,7 +227,7 @@ namespace Lorvivo.XmlDataEntry
 
             foreach ( var file in Directory.GetFiles( BackupFolder ) )
             {
-                if ( regex.IsMatch( file ) )
+                if ( regex.IsMatch( Path.GetFileName( file ) ) )
                 {
                     var info = new FileInfo( file );
 

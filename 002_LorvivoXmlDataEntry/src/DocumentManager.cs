@@ -73,10 +73,11 @@ namespace Lorvivo.XmlDataEntry
 
         public void OpenUserDocument( string fileName )
         {
-            // Filepath is set before parsing, so a failed open still leaves it pointing at
-            // fileName.
+            // Filepath is set only once the file has parsed, so a failed open leaves it naming the
+            // document still shown; it is set before the document changes, for its handlers.
+            var userDocumentModel = UserDocument.OpenUserDocument( TemplateModel, fileName );
             Filepath = fileName;
-            UserDocumentModel = UserDocument.OpenUserDocument( TemplateModel, fileName );
+            UserDocumentModel = userDocumentModel;
         }
 
         public void SaveUserDocument( string fileName )
@@ -188,6 +189,8 @@ namespace Lorvivo.XmlDataEntry
             // The Record is built before the new document, so UserDocumentChanged handlers see a
             // matching Record.
             _record = new Record( _templateModel, RecordSection.Settings.Code );
+            // The default path follows the new Record.
+            _filepath = null;
             CreateUserDocument();
         }
 

@@ -42,11 +42,7 @@ namespace Lorvivo.XmlDataEntry.Tests
             var done = false;
             EventHandler idle = (sender, e) =>
             {
-                foreach (var dialog in Application.OpenForms.OfType<ErrorDialog>().Where(d => d.Visible).ToList())
-                {
-                    _errors.Add(dialog);
-                    dialog.Close();
-                }
+                CloseErrorDialogs();
                 var form = Application.OpenForms.OfType<MainForm>().FirstOrDefault();
                 if (!done && form != null && form.SelectedItem != null)
                 {
@@ -84,6 +80,15 @@ namespace Lorvivo.XmlDataEntry.Tests
                 throw failure;
             }
             Assert.True(done, "The blank record never showed");
+        }
+
+        private void CloseErrorDialogs()
+        {
+            foreach (var dialog in Application.OpenForms.OfType<ErrorDialog>().Where(d => d.Visible).ToList())
+            {
+                _errors.Add(dialog);
+                dialog.Close();
+            }
         }
 
         private static void WaitFor(Func<bool> condition)
@@ -188,6 +193,13 @@ namespace Lorvivo.XmlDataEntry.Tests
                 var inspectors = Find<TreeView>(form).Single().Nodes[0].Nodes[1].Nodes.Cast<TreeNode>().Select(n => n.Text);
                 Assert.Equal(new[] { "Inspector 1", "Inspector 2" }, inspectors);
                 Assert.Equal("Inspector 2", form.SelectedItem.Label);
+
+                // A tree with nothing chosen, as before the record is on screen, removes nothing.
+                using (var tree = new UserDocumentTreeControl())
+                {
+                    Assert.False(tree.IsDeletable());
+                    Assert.False(tree.TryDelete());
+                }
             });
         }
 
@@ -200,13 +212,22 @@ namespace Lorvivo.XmlDataEntry.Tests
             {
                 Run(form =>
                 {
+                    // Old backups of a file whose name ends in this one's are not this file's.
+                    var others = Enumerable.Range(0, 2).Select(i => Path.Combine(DataFolder, "x" + Path.GetFileNameWithoutExtension(fileName) + "-" + Guid.NewGuid() + ".xml.bak")).ToList();
+                    others.ForEach(other => File.WriteAllText(other, "<x/>"));
+                    others.ForEach(other => File.SetLastWriteTimeUtc(other, DateTime.UtcNow.AddHours(-1)));
                     Item("Site/SiteName").Value = "Mill Lane";
                     Item("Site/Description").Value = "Gate < 2m";
                     Controller.SaveUserDocument(fileName);
 
                     var backups = Directory.GetFiles(DataFolder, Path.GetFileNameWithoutExtension(fileName) + "-*.xml.bak");
                     Assert.Equal("<old/>", File.ReadAllText(backups.Single()));
+                    Assert.All(others, other => Assert.True(File.Exists(other)));
                     Assert.DoesNotContain("(Unsaved changes)", form.Text);
+
+                    // A new template brings a new blank record, which is not saved over this file.
+                    Controller.DocumentManager.TemplateModel = SampleRecord.BuildTemplate();
+                    Assert.NotEqual(fileName, Controller.DocumentManager.Filepath);
                 });
 
                 var saved = File.ReadAllText(fileName);
@@ -224,6 +245,7 @@ namespace Lorvivo.XmlDataEntry.Tests
         public void OpenShowsTheFilesValuesInTheTreeAndFields()
         {
             var fileName = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            var badFileName = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
             File.WriteAllText(fileName,
                 "<SiteInspection><Site><SiteName>Quarry</SiteName><StaffCount>4</StaffCount></Site>" +
                 "<Inspectors><Inspector><InspectorId>I1</InspectorId></Inspector><Inspector><InspectorId>I2</InspectorId></Inspector></Inspectors>" +
@@ -232,6 +254,19 @@ namespace Lorvivo.XmlDataEntry.Tests
             {
                 Run(form =>
                 {
+                    // A file that fails to read is reported, and the path still names the record shown.
+                    var path = Controller.DocumentManager.Filepath;
+                    File.WriteAllText(badFileName, "<SiteInspection>");
+                    using (var closer = new System.Windows.Forms.Timer { Interval = 50 })
+                    {
+                        // Mono raises no Idle in a dialog opened while WaitFor pumps messages.
+                        closer.Tick += (sender, e) => CloseErrorDialogs();
+                        closer.Start();
+                        Controller.OpenUserDocument(badFileName);
+                        WaitFor(() => _errors.Count == 1);
+                    }
+                    Assert.Equal(path, Controller.DocumentManager.Filepath);
+
                     var blank = Controller.DocumentManager.UserDocumentModel;
                     Controller.OpenUserDocument(fileName);
                     WaitFor(() => Controller.DocumentManager.UserDocumentModel != blank && form.SelectedItem == Controller.DocumentManager.UserDocumentModel);
@@ -247,6 +282,7 @@ namespace Lorvivo.XmlDataEntry.Tests
             finally
             {
                 File.Delete(fileName);
+                File.Delete(badFileName);
             }
         }
 
@@ -271,6 +307,12 @@ namespace Lorvivo.XmlDataEntry.Tests
                 Controller.Search("");
                 Assert.False(results.Visible);
                 Assert.True(Find<UserDocumentTreeControl>(form).Single().Visible);
+
+                // F3 and Shift+F3 over an empty result list stay put.
+                Controller.Search("zzz");
+                WaitFor(() => results.Visible && results.Results.Count == 0);
+                Controller.SearchNext();
+                Controller.SearchPrevious();
             });
         }
 
@@ -286,6 +328,8 @@ namespace Lorvivo.XmlDataEntry.Tests
                     dialog.ValidationErrors = errors;
                     dialog.Show();
                     Assert.Equal(errors.Count, Find<ListView>(dialog).Single().Items.Count);
+                    dialog.ValidationErrors = null;
+                    Assert.Empty(Find<ListView>(dialog).Single().Items);
                 }
             });
         }
@@ -315,6 +359,11 @@ namespace Lorvivo.XmlDataEntry.Tests
                         var row = Find<ListView>(dialog).Single().Items.Cast<ListViewItem>().Single();
                         Assert.Equal("SiteInspection.xsd", row.Text);
                         Assert.NotEqual("OK", row.SubItems[3].Text);
+                    }
+                    using (var dialog = new SchemaStatusDialog { SchemaStates = new List<SchemaState>() })
+                    {
+                        dialog.Show();
+                        Find<Button>(dialog).Single(b => b.Text == "Copy to Clipboard").PerformClick();
                     }
                 });
             }

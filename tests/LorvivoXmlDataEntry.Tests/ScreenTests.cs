@@ -124,6 +124,12 @@ namespace Lorvivo.XmlDataEntry.Tests
             Assert.Equal("12", staffCount.Value);
             Assert.Empty(staffCount.Errors);
             Assert.Null(Row(staffCount).InnerControl.Error);
+
+            var area = Row(Child(site, "AreaHectares")).InnerControl;
+            ((TextBox)area).Text = "1.5";
+            Assert.Equal(1.5m, area.Value);
+            ((TextBox)area).Text = "";
+            Assert.Null(area.Value);
         }
 
         [Fact]

@@ -74,9 +74,8 @@ namespace Lorvivo.XmlDataEntry.Help
                     if(appInfo != null)
                     {
                         var attributes = appInfo.Markup[0]?.Attributes;
-                        // Missing markup attributes stop the search at once, so later schemas are
-                        // not tried and the method throws.
-                        if (attributes == null) break;
+                        // Markup with no attributes is skipped, so later schemas are still tried.
+                        if (attributes == null) continue;
                         var datasetSpec = new DatasetSpec { DatasetSpecCode = attributes[0].Value, VersionNumber = attributes[1].Value };
                         return datasetSpec;
                     }

@@ -32,8 +32,8 @@ namespace Lorvivo.XmlDataEntry.Actions
 					}
 					saveDialog.FileName = Path.GetFileName(filepath);
 					saveDialog.Filter = "Xml files (*.xml)|*.xml|All files (*.*)|*.*";
-					// Choosing an existing file overwrites it without confirmation.
-					saveDialog.OverwritePrompt = false;
+					// Choosing an existing file asks before overwriting it.
+					saveDialog.OverwritePrompt = true;
 					var dialogResult = saveDialog.ShowDialog();
 					if(dialogResult == DialogResult.OK)
 					{
@@ -55,7 +55,10 @@ namespace Lorvivo.XmlDataEntry.Actions
 				_userDocumentModelItem.DirtyChanged -= DirtyChanged;
 			}
 			_userDocumentModelItem = ApplicationController.Instance.DocumentManager.UserDocumentModel;
-			_userDocumentModelItem.DirtyChanged += DirtyChanged;
+			if(_userDocumentModelItem != null)
+			{
+				_userDocumentModelItem.DirtyChanged += DirtyChanged;
+			}
 		}
 
 		private void DirtyChanged(object sender, EventArgs e)

@@ -424,7 +424,7 @@ namespace Lorvivo.XmlDataEntry.Controls
             }
             else
             {
-                _toolTip.SetToolTip(_label, null);
+                _toolTip.SetToolTip(_statusLabel, null);
                 _statusLabel.Text = string.Empty;
             }
         }

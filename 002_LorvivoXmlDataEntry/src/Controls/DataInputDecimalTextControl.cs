@@ -33,9 +33,8 @@ namespace Lorvivo.XmlDataEntry.Controls
 
         public object Value
         {
-            // Parses as int, so a decimal such as "1.5" throws here even when it passes the
-            // template check.
-            get { return int.Parse(Text); }
+            // Parsed as the template checks it: "1.5" gives 1.5, and an empty optional box null.
+            get { return TemplateModelItem.ParseValue(Text); }
             set { Text = Convert.ToString(value); }
         }
 

@@ -174,8 +174,8 @@ namespace Lorvivo.XmlDataEntry.Controls
                 if (value == null)
                 {
                     // Null selects the first entry, which is the blank one when the list has
-                    // items.
-                    SelectedIndex = 0;
+                    // items; an empty list selects nothing.
+                    SelectedIndex = Items.Count > 0 ? 0 : -1;
                     return;
                 }
                 foreach (DataEnumInputComboBoxValue item in Items)

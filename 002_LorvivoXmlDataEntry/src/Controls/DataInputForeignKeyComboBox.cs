@@ -110,6 +110,8 @@ namespace Lorvivo.XmlDataEntry.Controls
                     SelectedIndex = -1;
                     return;
                 }
+                // The old selection is dropped first, so a value with no entry is not hidden by it.
+                SelectedIndex = -1;
                 foreach (DataInputForeignKeyComboBoxValue item in Items)
                 {
                     if (string.Compare(value as string, item.Value) == 0)

@@ -97,11 +97,15 @@ namespace Lorvivo.XmlDataEntry.Controls
 
 		/// <summary>
 		/// Moves forward and wraps around: with 3 items and index 2 selected, the next is index 0.
-		/// With no selection it picks the first. Setting Selected raises SelectedIndexChanged,
-		/// which forwards the item to the controller.
+		/// With no selection it picks the first, and with no results it does nothing. Setting
+		/// Selected raises SelectedIndexChanged, which forwards the item to the controller.
 		/// </summary>
 		public void SearchNext()
 		{
+			if(_listView.Items.Count == 0)
+			{
+				return;
+			}
 			if(_listView.SelectedItems.Count == 0)
 			{
 				_listView.Items[0].Selected = true;
@@ -126,6 +130,10 @@ namespace Lorvivo.XmlDataEntry.Controls
 		public void SearchPrevious()
 		{
 			
+			if(_listView.Items.Count == 0)
+			{
+				return;
+			}
 			if(_listView.SelectedItems.Count == 0)
 			{
 				_listView.Items[_listView.Items.Count-1].Selected = true;

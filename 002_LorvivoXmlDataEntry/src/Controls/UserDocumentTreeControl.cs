@@ -341,13 +341,13 @@ namespace Lorvivo.XmlDataEntry.Controls
 
 		public bool IsDeletable()
 		{
-			return SelectedItem.CanRemove();
+			return SelectedItem != null && SelectedItem.CanRemove();
 		}
 
 		public bool TryDelete()
 		{
 			var sel = SelectedItem;
-			if(sel.CanRemove())
+			if(sel != null && sel.CanRemove())
 			{
 				var res = MessageBox.Show(this, string.Format("{0} will be removed", sel.Label), "Delete Item", MessageBoxButtons.OKCancel);
 				switch(res)

@@ -41,7 +41,8 @@ namespace Lorvivo.XmlDataEntry.Controls
 		{
 			_listView.Items.Clear();
 
-			foreach(var validationError in _validationErrors)
+			// A null list shows as an empty one.
+			foreach(var validationError in _validationErrors ?? new List<ValidationEventArgs>())
 			{
 				var item = new ValidationErrorItem(validationError);
 				_listView.Items.Add(item);

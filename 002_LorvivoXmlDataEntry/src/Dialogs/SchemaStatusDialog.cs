@@ -33,7 +33,11 @@ namespace Lorvivo.XmlDataEntry.Dialogs
                     item.State.LastConnectionResult));
             }
 
-            Clipboard.SetText(builder.ToString());
+            // The clipboard refuses empty text, so an empty list copies nothing.
+            if (builder.Length > 0)
+            {
+                Clipboard.SetText(builder.ToString());
+            }
         }
 
         public IList<SchemaState> SchemaStates

@@ -40,6 +40,7 @@ namespace Lorvivo.XmlDataEntry.Framework.Actions
             if (disposing)
             {
                 _control.Click -= OnControlClick;
+                _action.EnabledChanged -= OnActionEnabledChanged;
             }
         }
 

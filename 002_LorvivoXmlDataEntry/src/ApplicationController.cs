@@ -12,6 +12,7 @@ using Lorvivo.XmlDataEntry.Framework.Actions;
 using Lorvivo.XmlDataEntry.Framework.Services;
 using Lorvivo.XmlDataEntry.Schema;
 using Lorvivo.XmlDataEntry.TemplateModel;
+using Lorvivo.XmlDataEntry.Tracing.App;
 using Lorvivo.XmlDataEntry.UserDocumentModel;
 using Lorvivo.XmlDataEntry.ExtensionMethods;
 
@@ -75,7 +76,7 @@ namespace Lorvivo.XmlDataEntry
             // must stay ahead of new MainForm().
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            _trace = TypeManager.Instance.SafeInvoke<ITraceService, TraceSource>(s => s["Application"]);
+            _trace = TypeManager.Instance.SafeInvoke<ITraceService, TraceSource>(s => s[TraceSources.ApplicationSource]);
             if (_trace != null)
             {
                 _trace.TraceEvent(TraceEventType.Information, 0, "Application Startup @ {0}", DateTime.UtcNow);

@@ -6,6 +6,7 @@ using System.Text.RegularExpressions;
 using Lorvivo.XmlDataEntry.Configuration;
 using Lorvivo.XmlDataEntry.ExtensionMethods;
 using Lorvivo.XmlDataEntry.Framework.Services;
+using Lorvivo.XmlDataEntry.Tracing.App;
 
 namespace Lorvivo.XmlDataEntry
 {
@@ -50,7 +51,7 @@ namespace Lorvivo.XmlDataEntry
 
             public Bucket( PreservationItem lower, PreservationItem upper )
             {
-                _trace = TypeManager.Instance.SafeInvoke<ITraceService, System.Diagnostics.TraceSource>( s => s[ "Application" ] );
+                _trace = TypeManager.Instance.SafeInvoke<ITraceService, System.Diagnostics.TraceSource>( s => s[ TraceSources.ApplicationSource ] );
                 _lower = lower;
                 _upper = upper;
             }

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 
 using Lorvivo.XmlDataEntry.Framework.Services;
 using Lorvivo.XmlDataEntry.TemplateModel;
+using Lorvivo.XmlDataEntry.Tracing.App;
 using Lorvivo.XmlDataEntry.UserDocumentModel;
 
 namespace Lorvivo.XmlDataEntry.Controls
@@ -29,7 +30,7 @@ namespace Lorvivo.XmlDataEntry.Controls
             _layoutPanel.ColumnCount = 1;
             _layoutPanel.GrowStyle = TableLayoutPanelGrowStyle.AddRows;
             _layoutPanel.AutoScroll = true;
-            _trace = TypeManager.Instance.SafeInvoke<ITraceService, TraceSource>(s => s["Application"]);
+            _trace = TypeManager.Instance.SafeInvoke<ITraceService, TraceSource>(s => s[TraceSources.ApplicationSource]);
         }
 
 

@@ -94,8 +94,7 @@ namespace Lorvivo.XmlDataEntry
 		/// </summary>
 		protected override void Dispose(bool disposing)
 		{
-			Purge purge = new Purge();
-			purge.ClearDown();
+			new Purge().ClearDown();
 			if (disposing)
 			{
 				if (components != null)

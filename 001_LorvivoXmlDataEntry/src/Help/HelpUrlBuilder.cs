@@ -76,8 +76,7 @@ namespace Lorvivo.XmlDataEntry.Help
                         var attributes = appInfo.Markup[0]?.Attributes;
                         // Markup with no attributes is skipped, so later schemas are still tried.
                         if (attributes == null) continue;
-                        var datasetSpec = new DatasetSpec { DatasetSpecCode = attributes[0].Value, VersionNumber = attributes[1].Value };
-                        return datasetSpec;
+                        return new DatasetSpec { DatasetSpecCode = attributes[0].Value, VersionNumber = attributes[1].Value };
                     }
                 }
             }

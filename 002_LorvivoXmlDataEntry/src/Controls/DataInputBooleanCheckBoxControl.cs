@@ -53,7 +53,7 @@ namespace Lorvivo.XmlDataEntry.Controls
         {
             try
             {
-                ((TemplateModelItemBase)TemplateModelItem).ParseValue(Checked ? "true" : "false");
+                TemplateModelItem.ParseValue(Checked ? "true" : "false");
                 _userModelItem.Value = Checked ? "true" : "false";
                 _error = null;
             }

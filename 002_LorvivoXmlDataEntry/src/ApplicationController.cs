@@ -141,15 +141,15 @@ namespace Lorvivo.XmlDataEntry
                 }
                 // DocumentManager.OpenUserDocument runs on a worker thread, so UserDocumentChanged
                 // is raised off the UI thread and subscribers must marshal to it.
-                var wrkr = new BackgroundWorker();
-                wrkr.DoWork += (sender, e) =>
+                var worker = new BackgroundWorker();
+                worker.DoWork += (sender, e) =>
                 {
                     DocumentManager.OpenUserDocument(fileName);
                 };
                 // Each Bump is paired with an UnBump here. The catch below only covers starting
                 // the worker; an exception while reading arrives in e.Error of this handler and is
                 // reported there.
-                wrkr.RunWorkerCompleted += (sender, e) =>
+                worker.RunWorkerCompleted += (sender, e) =>
                 {
                     if (_statusNotifyService != null)
                     {
@@ -160,7 +160,7 @@ namespace Lorvivo.XmlDataEntry
                         _errorNotifyService.NotifyError(e.Error);
                     }
                 };
-                wrkr.RunWorkerAsync();
+                worker.RunWorkerAsync();
             }
             catch (Exception ex)
             {
@@ -206,8 +206,8 @@ namespace Lorvivo.XmlDataEntry
                 {
                     _statusNotifyService.Bump(this, string.Format("Searching for: {0}", text));
                 }
-                var wrkr = new BackgroundWorker();
-                wrkr.DoWork += (sender, e) =>
+                var worker = new BackgroundWorker();
+                worker.DoWork += (sender, e) =>
                 {
                     var searcher = new UserDocumentSearcher();
                     searcher.Search(_documentManager.UserDocumentModel, text);
@@ -215,7 +215,7 @@ namespace Lorvivo.XmlDataEntry
                 };
                 // This handler runs on the UI thread because the worker was started there. A
                 // failed search shows no results and no error.
-                wrkr.RunWorkerCompleted += (sender, e) =>
+                worker.RunWorkerCompleted += (sender, e) =>
                 {
                     _statusNotifyService.UnBump(this);
                     if (e.Error == null)
@@ -227,7 +227,7 @@ namespace Lorvivo.XmlDataEntry
                         }
                     }
                 };
-                wrkr.RunWorkerAsync();
+                worker.RunWorkerAsync();
             }
         }
 
@@ -334,16 +334,16 @@ namespace Lorvivo.XmlDataEntry
             }
             mgr.RecordCode = RecordSection.Settings.Code;
             mgr.UpdateUris = updateUris;
-            var callgr = new BackgroundWorker();
+            var worker = new BackgroundWorker();
             // Downloading schemas and building the template run off the UI thread; only the result
             // is applied in the completed handler.
-            callgr.DoWork += (sender, e) =>
+            worker.DoWork += (sender, e) =>
             {
                 mgr.CheckForUpdates();
                 var docbuilder = new TemplateDocumentBuilder();
                 e.Result = docbuilder.BuildDocument(mgr.SchemaSet);
             };
-            callgr.RunWorkerCompleted += (sender, e) =>
+            worker.RunWorkerCompleted += (sender, e) =>
             {
                 if (e.Error != null)
                 {
@@ -364,7 +364,7 @@ namespace Lorvivo.XmlDataEntry
                     _documentManager.TemplateModel = (TemplateModelDocument)e.Result;
                 }
             };
-            callgr.RunWorkerAsync();
+            worker.RunWorkerAsync();
         }
 
         public void NotifyError(Exception error)

@@ -20,12 +20,12 @@ namespace Lorvivo.XmlDataEntry
             public PreservationItem( TimeSpan age, int max )
             {
                 _age = age;
-                this.max = max;
+                _max = max;
             }
 
             private TimeSpan _age;
 
-            private int max;
+            private int _max;
 
             public TimeSpan Age
             {
@@ -34,7 +34,7 @@ namespace Lorvivo.XmlDataEntry
 
             public int Max
             {
-                get { return max; }
+                get { return _max; }
             }
         }
 

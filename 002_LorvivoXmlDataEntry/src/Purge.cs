@@ -10,8 +10,8 @@ namespace Lorvivo.XmlDataEntry
     {
       // Deletes top-level files only, and keeps any path containing "Log.txt". A missing folder
       // throws.
-      String[] sArray = Directory.GetFiles(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "LORVIVO", "Data Entry")).Where(name => !name.Contains("Log.txt")).ToArray();
-      foreach (var file in sArray)
+      String[] files = Directory.GetFiles(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "LORVIVO", "Data Entry")).Where(name => !name.Contains("Log.txt")).ToArray();
+      foreach (var file in files)
         File.Delete(file);
     }
   }

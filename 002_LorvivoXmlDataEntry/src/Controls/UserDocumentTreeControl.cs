@@ -232,10 +232,10 @@ namespace Lorvivo.XmlDataEntry.Controls
 						}
 					}
 				}
-				var t = (UserModelItemNode)Nodes[tnIndex];
+				var removedNode = (UserModelItemNode)Nodes[tnIndex];
 				Nodes.RemoveAt(tnIndex);
 				// Disposed after detaching, so the removed subtree stops listening to the model.
-				t.Dispose();
+				removedNode.Dispose();
 			}
 		}
 	}

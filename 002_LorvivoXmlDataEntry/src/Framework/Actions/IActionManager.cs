@@ -9,6 +9,6 @@ namespace Lorvivo.XmlDataEntry.Framework.Actions
 	public interface IActionManager:IDisposable
 	{
 		void RegisterControl(object control, IAction action);
-		void RegisterControls(IEnumerable<object> control, IAction action);
+		void RegisterControls(IEnumerable<object> controls, IAction action);
 	}
 }

@@ -104,9 +104,10 @@ namespace Lorvivo.XmlDataEntry.TemplateModel
 
         /// <summary>
         /// Null or empty text is refused ("Required") when the item must occur and is not
-        /// nillable, and gives null otherwise; other text is parsed by ParseText.
+        /// nillable, and gives null otherwise. Other text is parsed by the field's simple type; a
+        /// group keeps the text as it is.
         /// </summary>
-        public virtual object ParseValue(string value)
+        public object ParseValue(string value)
         {
             if (string.IsNullOrEmpty(value))
             {
@@ -116,14 +117,6 @@ namespace Lorvivo.XmlDataEntry.TemplateModel
                 }
                 return null;
             }
-            return ParseText(value);
-        }
-
-        /// <summary>
-        /// Parses non-empty text by the field's simple type; a group keeps the text as it is.
-        /// </summary>
-        protected virtual object ParseText(string value)
-        {
             return _typeInfo == null ? value : _typeInfo.ParseValue(value);
         }
     }

@@ -37,7 +37,7 @@ namespace Lorvivo.XmlDataEntry.TemplateModel
         /// Each enumeration facet becomes one item, in the order the schema type returns them; no
         /// facets gives an empty list.
         /// </summary>
-        private static ReadOnlyCollection<SchemaEnumerationItem> ExtractEnumerationItems(SchemaTypeInfo enumerationTypeInfo)
+        internal static ReadOnlyCollection<SchemaEnumerationItem> ExtractEnumerationItems(SchemaTypeInfo enumerationTypeInfo)
         {
             return
                 enumerationTypeInfo.GetFacets(typeof (XmlSchemaEnumerationFacet))

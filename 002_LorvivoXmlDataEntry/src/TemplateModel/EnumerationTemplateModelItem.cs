@@ -1,6 +1,4 @@
 using System.Collections.ObjectModel;
-using System.Linq;
-using System.Xml.Schema;
 
 namespace Lorvivo.XmlDataEntry.TemplateModel
 {
@@ -14,11 +12,7 @@ namespace Lorvivo.XmlDataEntry.TemplateModel
         public EnumerationTemplateModelItem(ITemplateModelItem parent, ISchemaItemInfo info, bool nullable, SchemaTypeInfo typeInfo)
             : base(parent, info, nullable, typeInfo)
         {
-            _enumItems = typeInfo.GetFacets(typeof(XmlSchemaEnumerationFacet))
-                .Cast<XmlSchemaEnumerationFacet>()
-                .Select(f => new SchemaEnumerationItem(f))
-                .ToList()
-                .AsReadOnly();
+            _enumItems = DropDownTemplateModelItem.ExtractEnumerationItems(typeInfo);
         }
 
         public ReadOnlyCollection<SchemaEnumerationItem> EnumItems

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Lorvivo.XmlDataEntry.ExtensionMethods;
 
 namespace Lorvivo.XmlDataEntry.Framework.Services
 {
@@ -60,11 +61,7 @@ namespace Lorvivo.XmlDataEntry.Framework.Services
         /// </summary>
         public void SafeInvoke<TService>(Action<TService> action) where TService : class
         {
-            var service = (TService)GetService(typeof(TService));
-            if (service != null)
-            {
-                action(service);
-            }
+            ((TService)GetService(typeof(TService))).SafeInvoke(action);
         }
 
         /// <summary>

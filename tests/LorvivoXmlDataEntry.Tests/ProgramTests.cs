@@ -102,7 +102,7 @@ namespace Lorvivo.XmlDataEntry.Tests
             Assert.True(condition(), "Timed out");
         }
 
-        private static IEnumerable<T> Find<T>(Control parent) where T : Control
+        internal static IEnumerable<T> Find<T>(Control parent) where T : Control
         {
             foreach (Control control in parent.Controls)
             {

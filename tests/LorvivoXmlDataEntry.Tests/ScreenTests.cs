@@ -46,24 +46,9 @@ namespace Lorvivo.XmlDataEntry.Tests
             return group.Items.First(i => i.Name == name);
         }
 
-        private static IEnumerable<T> Find<T>(Control parent) where T : Control
-        {
-            foreach (Control control in parent.Controls)
-            {
-                if (control is T)
-                {
-                    yield return (T)control;
-                }
-                foreach (T inner in Find<T>(control))
-                {
-                    yield return inner;
-                }
-            }
-        }
-
         private List<DataInputContainerControl> Rows()
         {
-            return Find<DataInputContainerControl>(_detail).ToList();
+            return ProgramTests.Find<DataInputContainerControl>(_detail).ToList();
         }
 
         private DataInputContainerControl Row(UserDocumentModelItem item)
@@ -73,7 +58,7 @@ namespace Lorvivo.XmlDataEntry.Tests
 
         private List<string> Links()
         {
-            return Find<AddElementButton>(_detail).Select(l => l.Text).ToList();
+            return ProgramTests.Find<AddElementButton>(_detail).Select(l => l.Text).ToList();
         }
 
         [Fact]
